@@ -47,6 +47,7 @@ public class GameTests : GameTest
     Until(() => Shown("WinnerPanel"));
   }
 
+  /// <summary>Job: sitting down.</summary>
   [Fact]
   public void SeatingLocksEachSeatAndDealsThreeSecondsAfterTheLast()
   {
@@ -64,6 +65,7 @@ public class GameTests : GameTest
     Assert.False(Shown("Seat1"));
   }
 
+  /// <summary>Job: a human turn, which waits for the click.</summary>
   [Fact]
   public void AHumanDrawsByClickingAndTheEffectPlaysTwoSecondsLater()
   {
@@ -85,6 +87,7 @@ public class GameTests : GameTest
     Assert.NotSame(card, Decks.ActiveCard);
   }
 
+  /// <summary>Job: a computer turn.</summary>
   [Fact]
   public void AComputerCardPlaysItselfAndCannotBeClicked()
   {
@@ -99,6 +102,7 @@ public class GameTests : GameTest
     Assert.Equal("Player2", Players.ActivePlayer.name);
   }
 
+  /// <summary>Jobs: the Disarm and Explosive effects.</summary>
   [Fact]
   public void DisarmIsStackedAndSpentOnTheNextExplosive()
   {
@@ -112,6 +116,7 @@ public class GameTests : GameTest
     Assert.Equal(Color.white, Find<Image>("Portrait1").color);
   }
 
+  /// <summary>Job: the DiveRoll effect.</summary>
   [Fact]
   public void DiveRollGivesTheNextPlayerTwoTurns()
   {
@@ -122,6 +127,7 @@ public class GameTests : GameTest
     Assert.Equal(new[] { "Player2", "Player2", "Player3" }, Regex.Matches(log, @"(\w+)'s turn").Select(m => m.Groups[1].Value).Take(3));
   }
 
+  /// <summary>Job: the Shuffle effect.</summary>
   [Fact]
   public void ShuffleReordersTheRestOfTheDeck()
   {
@@ -136,6 +142,7 @@ public class GameTests : GameTest
     Assert.Equal(before.OrderBy(c => c.name), after.OrderBy(c => c.name));
   }
 
+  /// <summary>Job: the Nostradamus effect for a human.</summary>
   [Fact]
   public void NostradamusShowsTheNextCardsThenDrawAgainKeepsTheTurnAndEndMyTurnPassesIt()
   {
@@ -160,6 +167,7 @@ public class GameTests : GameTest
     Assert.Equal("Player2", Players.ActivePlayer.name);
   }
 
+  /// <summary>Job: the Nostradamus effect for a computer.</summary>
   [Fact]
   public void AComputerAnswersTheNostradamusPromptsItself()
   {
@@ -174,6 +182,7 @@ public class GameTests : GameTest
     Assert.NotSame(card, Decks.ActiveCard);
   }
 
+  /// <summary>Job: the winner, and the way back offline.</summary>
   [Fact]
   public void TheLastPlayerAliveWinsAndEndGameFadesTheMusicIntoTheMainMenu()
   {
@@ -190,6 +199,7 @@ public class GameTests : GameTest
     Assert.True(Shown("DeckCats"));
   }
 
+  /// <summary>Jobs: the Ads level and its message, and No Ads.</summary>
   [Fact]
   public void OnlineTheAdsLevelFollowsEverySecondGameUnlessNoAdsIsOwned()
   {
@@ -216,6 +226,7 @@ public class GameTests : GameTest
     }
   }
 
+  /// <summary>Job: pausing.</summary>
   [Fact]
   public void PauseStopsTimeUntilNoAndYesReturnsToTheMainMenu()
   {
@@ -249,6 +260,7 @@ public class GameTests : GameTest
     }).ToArray();
   }
 
+  /// <summary>Rule: the turn passes in order, wrapping and skipping the dead.</summary>
   [Fact]
   public void TurnOrderWrapsAndSkipsTheDead()
   {
@@ -258,6 +270,7 @@ public class GameTests : GameTest
     Assert.Equal(new[] { "Player3", "Player4", "Player1", "Player3" }, Turns(players, 4));
   }
 
+  /// <summary>Rule: a flagged player keeps the turn unless dead.</summary>
   [Fact]
   public void DiveRollAndNostradamusKeepTheTurnForTheLivingOnly()
   {
@@ -272,6 +285,7 @@ public class GameTests : GameTest
     Assert.Equal(new[] { "Player1" }, Turns(players, 1));
   }
 
+  /// <summary>Rule: the game ends only with one player alive.</summary>
   [Fact]
   public void AWinnerOnlyWhenOnePlayerLives()
   {
@@ -287,6 +301,7 @@ public class GameTests : GameTest
     Assert.True(Shown("WinnerPanel"));
   }
 
+  /// <summary>Rule: a disarm is spent before a player dies.</summary>
   [Fact]
   public void KillSpendsADisarmBeforeDying()
   {

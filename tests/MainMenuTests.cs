@@ -9,6 +9,7 @@ using Xunit;
 /// <summary>The main menu's jobs, through the level as the start builds it.</summary>
 public class MainMenuTests : GameTest
 {
+  /// <summary>Job: the first start of the app.</summary>
   [Fact]
   public void StartWritesTheDefaultsLoadsTheStoreAndHighlightsTheCats()
   {
@@ -23,12 +24,13 @@ public class MainMenuTests : GameTest
     Assert.False(Find<Image>("DeckDogs").enabled);
   }
 
+  /// <summary>Jobs: a muted whole game of computer players, then a second run reading back what the first saved.</summary>
   [Fact]
   public void ASecondRunReadsBackTheBalanceAndTheMuteOfTheFirst()
   {
     string first = RunExample("click Mute\nclick Play\nwait 1.5\ntoggle AI1\ntoggle AI2\ntoggle AI3\ntoggle AI4\n" +
-      "click Seat1\nclick Seat2\nclick Seat3\nclick Seat4\nwait 200\n");
-    Assert.Contains(" won!", first);
+      "click Seat1\nclick Seat2\nclick Seat3\nclick Seat4\nwait 200\nscreen\n");
+    Assert.Matches("WinnerText: AI \\d wins!", first);
     Assert.DoesNotContain("[sound]", first);
     string second = RunExample("screen\nclick Mute\n");
     Assert.DoesNotContain("No deck setting found", second);
@@ -36,6 +38,7 @@ public class MainMenuTests : GameTest
     Assert.Contains("Mute toggled to False", second);
   }
 
+  /// <summary>Job: the mute button.</summary>
   [Fact]
   public void MuteSwapsTheIconAndSavesTheSetting()
   {
@@ -48,6 +51,7 @@ public class MainMenuTests : GameTest
     Assert.Equal("Speaker", Find<Image>("Mute").sprite.name);
   }
 
+  /// <summary>Job: choosing a deck, and buying one with diamonds.</summary>
   [Fact]
   public void TheDogsDeckIsBoughtWithDiamondsBeforeItCanBeChosen()
   {
@@ -74,6 +78,7 @@ public class MainMenuTests : GameTest
     Assert.False(Find<Image>("DeckDogs").enabled);
   }
 
+  /// <summary>Job: the shop, offline, online and unpaid, and paid.</summary>
   [Fact]
   public void ShopPurchasesCheckTheConnectionThenGoToTheMarket()
   {
@@ -96,6 +101,7 @@ public class MainMenuTests : GameTest
     Assert.Equal("You already own that item.", TextOf("Message"));
   }
 
+  /// <summary>Job: store events shown on the menu, and the billing service following the app's pauses.</summary>
   [Fact]
   public void BalanceChangesAndStoreErrorsReachTheMenu()
   {
@@ -109,6 +115,7 @@ public class MainMenuTests : GameTest
     Assert.False(Shown("Message"));
   }
 
+  /// <summary>Job: Play.</summary>
   [Fact]
   public void PlayFadesTheScreenOutThenLoadsTheGame()
   {

@@ -12,6 +12,7 @@ public class RulesTests : GameTest
     return ((GameObject)Object.Instantiate(Resources.Load<GameObject>(Levels.CatsDeck))).GetComponent<Deck>();
   }
 
+  /// <summary>Drawing takes from the top; an empty deck gives null, which the deck size must never reach.</summary>
   [Fact]
   public void DrawTopTakesTheTopCardAndGivesNullWhenEmpty()
   {
@@ -26,6 +27,7 @@ public class RulesTests : GameTest
     Assert.Null(deck.DrawTop());
   }
 
+  /// <summary>Nostradamus previews: never more than is left, and nothing is removed.</summary>
   [Fact]
   public void RevealTopGivesWhatIsLeftAndTakesNone()
   {
@@ -42,6 +44,7 @@ public class RulesTests : GameTest
     Assert.Empty(deck.RevealTop(4));
   }
 
+  /// <summary>A shuffle only reorders, and the game's copy of the deck is not the asset.</summary>
   [Fact]
   public void ShuffleKeepsTheSameCardsAndLeavesThePrefabWhole()
   {
@@ -53,6 +56,7 @@ public class RulesTests : GameTest
     Assert.Equal(20, Resources.Load<GameObject>(Levels.CatsDeck).GetComponent<Deck>().CardCount());
   }
 
+  /// <summary>The deck and the mute are read back from PlayerPrefs.</summary>
   [Fact]
   public void SettingsSaveTheDeckAndTheMute()
   {
@@ -66,6 +70,7 @@ public class RulesTests : GameTest
     Assert.True(Settings.Mute);
   }
 
+  /// <summary>No Ads owners get the ad bonus on top of the win.</summary>
   [Fact]
   public void AWonGameGivesThreeDiamondsOrSixWithNoAds()
   {

@@ -139,17 +139,11 @@ namespace UnityEngine
   public static class Random
   {
     private static System.Random Generator = new System.Random();
-    private static int Seed;
 
-    /// <summary>The seed; setting it reseeds.</summary>
+    /// <summary>Reseeds the numbers.</summary>
     public static int seed
     {
-      get { return Seed; }
-      set
-      {
-        Seed = value;
-        Generator = new System.Random(value);
-      }
+      set { Generator = new System.Random(value); }
     }
 
     /// <summary>An integer from min up to max, max excluded.</summary>
