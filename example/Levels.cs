@@ -74,10 +74,7 @@ public static class Levels
 
   private static void MainMenu()
   {
-    Make("SettingsInit").AddComponent<SettingsInit>();
-    Make("RandomSeeder").AddComponent<RandomSeeder>();
-    GameObject canvas = Make("MainCanvas");
-    canvas.AddComponent<Canvas>();
+    GameObject canvas = MakeStart();
     Label("DiamondCount", "0", canvas, Tags.DIAMOND_COUNT).gameObject.AddComponent<DiamondCount>();
     Add<SoomlaInit>(Make("SoomlaInit"), ("OkPanelPrefab", OkPanelPrefab), ("MainCanvas", canvas));
 
@@ -114,10 +111,7 @@ public static class Levels
 
   private static void Game()
   {
-    Make("SettingsInit").AddComponent<SettingsInit>();
-    Make("RandomSeeder").AddComponent<RandomSeeder>();
-    GameObject canvas = Make("MainCanvas");
-    canvas.AddComponent<Canvas>();
+    GameObject canvas = MakeStart();
     LevelLoader loader = MakeLoader(canvas);
 
     GameObject manager = Make("PlayerManager", canvas, Tags.PLAYER_MANAGER);
@@ -237,6 +231,16 @@ public static class Levels
         ("AudioWin", new AudioClip(animal + "Win", 2)));
       return deck;
     });
+  }
+
+  /// <summary>What the menu and the game begin with: settings first, the seeder, and the main canvas.</summary>
+  private static GameObject MakeStart()
+  {
+    Make("SettingsInit").AddComponent<SettingsInit>();
+    Make("RandomSeeder").AddComponent<RandomSeeder>();
+    GameObject canvas = Make("MainCanvas");
+    canvas.AddComponent<Canvas>();
+    return canvas;
   }
 
   /// <summary>A LevelLoader whose ScreenFade sits on a full-screen image.</summary>

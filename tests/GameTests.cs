@@ -30,9 +30,10 @@ public class GameTests : GameTest
     }
   }
 
-  /// <summary>Once dealt, makes the dealt card the first kind and puts the rest on top of the deck.</summary>
+  /// <summary>Waits out the animatic's deal, then makes the dealt card the first kind and puts the rest on top.</summary>
   private static void Deal(params CardType[] kinds)
   {
+    Do("wait 3.1");
     Deck deck = Field<Deck>(Decks, "Deck");
     CardDefinition[] all = Resources.Load<GameObject>(Levels.CatsDeck).GetComponent<Deck>().RevealTop(20);
     Decks.ActiveCard.SetDefinition(all.First(c => c.Type == kinds[0]), deck.Back);
@@ -42,7 +43,6 @@ public class GameTests : GameTest
   private static void PlayToWinner()
   {
     Seat(true, true, true, true);
-    Do("wait 3.1");
     Deal(CardType.Explosive, CardType.Explosive, CardType.Explosive);
     Until(() => Shown("WinnerPanel"));
   }
@@ -70,7 +70,6 @@ public class GameTests : GameTest
   public void AHumanDrawsByClickingAndTheEffectPlaysTwoSecondsLater()
   {
     Seat(false, false, false, false);
-    Do("wait 3.1");
     Deal(CardType.Void);
     Card card = Decks.ActiveCard;
     Do("wait 10");
@@ -92,7 +91,6 @@ public class GameTests : GameTest
   public void AComputerCardPlaysItselfAndCannotBeClicked()
   {
     Seat(true, false, false, false);
-    Do("wait 3.1");
     Deal(CardType.Void);
     Assert.Contains("Nothing named", Output(() => Do("click Card(Clone)")));
     Assert.Equal(string.Empty, TextOf("CName"));
@@ -107,7 +105,6 @@ public class GameTests : GameTest
   public void DisarmIsStackedAndSpentOnTheNextExplosive()
   {
     Seat(true, true, true, true);
-    Do("wait 3.1");
     Deal(CardType.Disarm, CardType.Explosive, CardType.Void, CardType.Void, CardType.Explosive);
     Do("wait 4.6");
     Assert.Equal("1", TextOf("DisarmCount1"));
@@ -121,7 +118,6 @@ public class GameTests : GameTest
   public void DiveRollGivesTheNextPlayerTwoTurns()
   {
     Seat(true, true, true, true);
-    Do("wait 3.1");
     Deal(CardType.DiveRoll, CardType.Void, CardType.Void);
     string log = Output(() => Do("wait 13"));
     Assert.Equal(new[] { "Player2", "Player2", "Player3" }, Regex.Matches(log, @"(\w+)'s turn").Select(m => m.Groups[1].Value).Take(3));
@@ -132,7 +128,6 @@ public class GameTests : GameTest
   public void ShuffleReordersTheRestOfTheDeck()
   {
     Seat(true, true, true, true);
-    Do("wait 3.1");
     Deal(CardType.Shuffle);
     CardDefinition[] before = Field<Deck>(Decks, "Deck").RevealTop(30);
     Until(() => Players.ActivePlayer.name == "Player2");
@@ -147,7 +142,6 @@ public class GameTests : GameTest
   public void NostradamusShowsTheNextCardsThenDrawAgainKeepsTheTurnAndEndMyTurnPassesIt()
   {
     Seat(false, false, false, false);
-    Do("wait 3.1");
     Deal(CardType.Nostradamus, CardType.Nostradamus);
     CardDefinition[] next = Field<Deck>(Decks, "Deck").RevealTop(4);
     Do("click Card(Clone)", "wait 6.8");
@@ -172,7 +166,6 @@ public class GameTests : GameTest
   public void AComputerAnswersTheNostradamusPromptsItself()
   {
     Seat(true, true, true, true);
-    Do("wait 3.1");
     Deal(CardType.Nostradamus);
     Card card = Decks.ActiveCard;
     Do("wait 7.6");

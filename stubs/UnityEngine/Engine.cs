@@ -196,9 +196,9 @@ namespace UnityEngine
       {
         copy = CopyTree(original, null, copies);
         copy.name = original.name + "(Clone)";
-        foreach (KeyValuePair<Object, Object> pair in copies)
+        foreach (KeyValuePair<Object, Object> pair in copies.Where(p => p.Key is Component))
         {
-          for (Type type = pair.Key.GetType(); pair.Key is Component && type != typeof(Object); type = type.BaseType)
+          for (Type type = pair.Key.GetType(); type != typeof(Object); type = type.BaseType)
           {
             foreach (FieldInfo field in type.GetFields(Members))
             {

@@ -221,7 +221,6 @@ namespace UnityEngine
       {
         position = world;
       }
-      Engine.Awaken(gameObject);
     }
   }
 
