@@ -90,10 +90,10 @@ public class Card : MonoBehaviour
   /// <param name="show">True to show display members, false to hide.</param>
   private void ShowMembers(bool show)
   {
-    CImage.enabled = false;
-    CButton.enabled = false;
-    CName.enabled = false;
-    CDescription.enabled = false;
+    CImage.enabled = show;
+    CButton.enabled = show;
+    CName.enabled = show;
+    CDescription.enabled = show;
   }
 
   /// <summary>Initialises the card display.</summary>

@@ -20,6 +20,12 @@ public class DiamondCount : MonoBehaviour {
 		RefreshCount();
 	}
 	
+	void OnDestroy ()
+	{
+		// The store's event is static: without this it keeps the destroyed counter and calls into it.
+		Soomla.Store.StoreEvents.OnSoomlaStoreInitialized -= RefreshCount;
+	}
+	
 	
 	public void RefreshCount ()
 	{

@@ -53,8 +53,9 @@ public class MusicPlayer : MonoBehaviour {
 				audio.volume = (fadeTime - timeElapsed)/(fadeTime); // Start at 1, end at 0
 			}
 			
-			// Volume isn't restored after stopping, so the next track starts at the faded level.
 			StopTrack(); // Stop instantly after fade is finished
+			// Back to the full volume the fade started from, so the next track is heard.
+			audio.volume = 1;
 		}
 		else
 		{

@@ -81,6 +81,7 @@ public static class Utility {
 			connected = true;
 			Debug.Log(string.Format("<color=green><b>Successful</b></color> hit on {0} after {1}s (Internet is connected)\n {2}", url, Time.time - startTime, www.text));
 		}
+		www.Dispose();
 		
 		// Use action callback to have the answer for us once the request is finished
 		action.Invoke(connected);

@@ -186,6 +186,12 @@ public class GameTests : GameTest
     Assert.Contains("[sound] CatWin", log);
     Assert.Matches(@"\[sound\] Track\d", log);
     AudioSource music = Find<AudioSource>("WinnerPanel");
+    // A player faded out plays its next track at full volume.
+    MusicPlayer player = Find<MusicPlayer>("WinnerPanel");
+    player.StopTrack(1);
+    Do("wait 1.1");
+    player.PlayRandomTrack();
+    Assert.Equal(1, music.volume);
     Do("click EndGame", "wait 0.5");
     Assert.InRange(music.volume, 0.4f, 0.6f);
     Do("wait 0.6");

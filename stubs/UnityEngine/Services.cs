@@ -87,9 +87,10 @@ namespace UnityEngine
   /// A web request, finished before the constructor returns. It goes to WWW_REDIRECT in place of the
   /// URL's scheme, host and port; with that unset nothing is sent and it fails as offline.
   /// </summary>
-  public class WWW
+  public class WWW : IDisposable
   {
     private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+    private HttpResponseMessage Response;
 
     /// <summary>Sends a GET for the URL.</summary>
     public WWW(string url)
@@ -102,9 +103,9 @@ namespace UnityEngine
       }
       try
       {
-        HttpResponseMessage response = Client.GetAsync(redirect.TrimEnd('/') + new Uri(url).PathAndQuery).Result;
-        text = response.Content.ReadAsStringAsync().Result;
-        error = response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase;
+        Response = Client.GetAsync(redirect.TrimEnd('/') + new Uri(url).PathAndQuery).Result;
+        text = Response.Content.ReadAsStringAsync().Result;
+        error = Response.IsSuccessStatusCode ? null : (int)Response.StatusCode + " " + Response.ReasonPhrase;
       }
       catch (Exception e)
       {
@@ -117,6 +118,12 @@ namespace UnityEngine
 
     /// <summary>The body of the answer.</summary>
     public string text { get; private set; } = string.Empty;
+
+    /// <summary>Releases the answer's connection and buffers.</summary>
+    public void Dispose()
+    {
+      Response?.Dispose();
+    }
   }
 
   /// <summary>The log, a line on standard output for each message.</summary>
