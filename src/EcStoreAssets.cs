@@ -51,7 +51,7 @@ public class EcStoreAssets : IStoreAssets {
 	                                                            "Exploding Dogs",												// name
 	                                                            "The super cool Exploding Dogs deck! A complete set of dog cards!",  	// description
 	                                                            IID_DECK_DOGS,
-	                                                            new PurchaseWithVirtualItem(IID_DIAMONDS, 350)			// Purchase with diamonds
+	                                                            new PurchaseWithVirtualItem(IID_DIAMONDS, COST_DECK_BASIC)			// Purchase with diamonds
 	);
 	
 	// Virtual Good item

@@ -46,7 +46,7 @@ public class PurchasePanel : MonoBehaviour
     {
       // Only deck_dogs is paid in diamonds; every other item is described as going through the
       // payment gateway.
-      ButtonCommand = "This will cost " + 350 + " diamonds";
+      ButtonCommand = "This will cost " + EcStoreAssets.COST_DECK_BASIC + " diamonds";
     }
     else
     {
